@@ -612,6 +612,13 @@ public partial class RMScript : RandomMap
 		#endregion Math Randoms
 
 	#region OVERRIDES
+		private bool _bIsLegendary;
+		private bool _bIsRepeat;
+		private bool _bIsElite;
+		private int _mainPlayerId;
+		private int _coopPlayerId;
+		private bool _isMapCoop;
+
 		public override void Main()
 		{
 			// Pre-Init: Save Stock Params.
