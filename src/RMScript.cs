@@ -31,7 +31,7 @@ public partial class RMScript : RandomMap
 			string strSpawnLoc = SpawnLocList[nIndex];
 
 			// Add all the triggers.
-			nTriggerId = Core_SpawnGroup( nThisDelay, nPlayer, UnitData, strSpawnLoc, PatrolLocList, WaveLoopInterval, /*bCheckArmyLoop:*/ true, /*bPatrol:*/ true, /* Default to non-drop units */
+			nTriggerId = Core_SpawnGroup( nThisDelay, nPlayer, UnitData, strSpawnLoc, PatrolLocList, WaveLoopInterval, /*bLoopArmyCheck:*/ true, /*bPatrol:*/ true, /* Default to non-drop units */
 				null, null, null, /* Do not provide a pre-existing army */-1 );
 
 			// Add the "Conditional" action (I wanted a smoother progression).
@@ -80,7 +80,7 @@ public partial class RMScript : RandomMap
 			string strSpawnLoc = SpawnLocList[nIndex];
 
 			// Add all the triggers.
-			nTriggerId = Core_SpawnGroup( nThisDelay, nPlayer, UnitData, strSpawnLoc, PatrolLocList, WaveLoopInterval, /*bCheckArmyLoop:*/ true, /*bPatrol:*/ true, /* Default to non-drop units */
+			nTriggerId = Core_SpawnGroup( nThisDelay, nPlayer, UnitData, strSpawnLoc, PatrolLocList, WaveLoopInterval, /*bLoopArmyCheck:*/ true, /*bPatrol:*/ true, /* Default to non-drop units */
 				null, null, null, /* Do not provide a pre-existing army */-1 );
 		}
 		// Only the last group's trigger id is returned; it stays 0 when nGroupCount is 0 or less.
@@ -162,7 +162,7 @@ public partial class RMScript : RandomMap
 		}
 
 		// And now the MOVEMENT:
-		int nMovmentTriggerId = UtilsAH_AddTrigger_MOVEMENT( nArmyNameIndex, nPlayer, TargetLocList, bPatrol, nSpawnTriggerId, m_CurrentGroupIndex,
+		int nMovementTriggerId = UtilsAH_AddTrigger_MOVEMENT( nArmyNameIndex, nPlayer, TargetLocList, bPatrol, nSpawnTriggerId, m_CurrentGroupIndex,
 			strSpawnLoc, bDropoffGroup );
 
 		// Case - Dropoff units provided.
@@ -172,7 +172,7 @@ public partial class RMScript : RandomMap
 			int nDropOffArmyIndex = RandomMap.CreateArmy( nPlayer, "Enemy_DropOffUnits_" + m_CurrentGroupIndex );
 
 			// Add Trigger.
-			UtilsAH_AddTrigger_DROPOFF( nArmyNameIndex, nDropOffArmyIndex, nPlayer, DropOffUnitData, strDropLoc, strAttackLoc, nMovmentTriggerId, m_CurrentGroupIndex );
+			UtilsAH_AddTrigger_DROPOFF( nArmyNameIndex, nDropOffArmyIndex, nPlayer, DropOffUnitData, strDropLoc, strAttackLoc, nMovementTriggerId, m_CurrentGroupIndex );
 
 		}
 
@@ -236,7 +236,7 @@ public partial class RMScript : RandomMap
 					}
 
 					// Generate a list of candidate units.
-					List<string> TemporaryList = new List<string>();
+					List<string> CandidateList = new List<string>();
 
 					// Get a copy of our factory.
 					FactorySubType FactoryUnitType = m_MILITARY_FACTORIES[nCivIndex][(int)subType].UnitProductionType;
@@ -251,17 +251,17 @@ public partial class RMScript : RandomMap
 							// The returned name is the civ prefix plus the unit type, so entries
 							// in m_MILITARY_UNITS hold unsuffixed type names.
 							string strLocalUnit = m_CivPrefixArray[nCivIndex] + unitInfo.UnitType;
-							TemporaryList.Add( strLocalUnit );
+							CandidateList.Add( strLocalUnit );
 						}
 					}
 
 					// Pick a random.
-					int nTempArraysize = TemporaryList.Count;
-					if ( nTempArraysize > 0 )
+					int nCandidateCount = CandidateList.Count;
+					if ( nCandidateCount > 0 )
 					{
 						// Candidates are equally likely because duplicates are impossible here
 						// except through duplicate table rows.
-						strRetVal = TemporaryList[RandInt( 0, nTempArraysize - 1 )];
+						strRetVal = CandidateList[RandInt( 0, nCandidateCount - 1 )];
 					}
 					else if ( nMinAge == nMaxAge && nMinAge > 1 )
 					{
@@ -290,16 +290,16 @@ public partial class RMScript : RandomMap
 			if(randomList.Count < 1)
 				throw new Exception("Invalid randomList");
 				
-			List<string> dynamicList = new List<string>();
+			List<string> candidateList = new List<string>();
 			foreach(var info in randomList)
 			{
 				string unit = Core_GetCivUnitBySubTypeNoAdvisors(playerId, info.ThisFactory, info.MinAge, info.MaxAge);
-				dynamicList.Add(unit);
+				candidateList.Add(unit);
 			}
 			
 			// Every entry gets one slot, so a repeated factory in the caller's list raises its
 			// odds; e.g. INF01 listed twice among four entries is picked 2 times in 4.
-			return dynamicList[RandomMap.RandInt(0, dynamicList.Count - 1)];
+			return candidateList[RandomMap.RandInt(0, candidateList.Count - 1)];
 		}
 		
 		public string GetRandomUnit(int playerId, int minAge, int maxAge, List<FactorySubType> factorySubTypes)
@@ -308,14 +308,14 @@ public partial class RMScript : RandomMap
 			if(factorySubTypes.Count < 1)
 				throw new Exception("Invalid factorySubTypes");
 				
-			List<string> dynamicList = new List<string>();
+			List<string> candidateList = new List<string>();
 			foreach(var info in factorySubTypes)
 			{
 				string unit = Core_GetCivUnitBySubTypeNoAdvisors(playerId, info, minAge, maxAge);
-				dynamicList.Add(unit);
+				candidateList.Add(unit);
 			}
 			
-			return dynamicList[RandomMap.RandInt(0, dynamicList.Count - 1)];
+			return candidateList[RandomMap.RandInt(0, candidateList.Count - 1)];
 		}
 
 		public string GetRandomUnit(int playerId, int minAge, int maxAge, bool alsoSiege)
@@ -357,7 +357,7 @@ public partial class RMScript : RandomMap
 				return EgyptianRandomUnit(playerId, stage, autoBuildings);
 
 			case "Celtic":
-				return CelticsRandomUnit(playerId, stage, autoBuildings);
+				return CelticRandomUnit(playerId, stage, autoBuildings);
 
 			case "Persian":
 				return PersianRandomUnit(playerId, stage, autoBuildings);
@@ -466,7 +466,7 @@ public partial class RMScript : RandomMap
 			}
 		}
 		
-		private string CelticsRandomUnit( int playerId, EnumGameOfUnit stage, bool autoBuildings )
+		private string CelticRandomUnit( int playerId, EnumGameOfUnit stage, bool autoBuildings )
 		{
 			switch ( stage )
 			{

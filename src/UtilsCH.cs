@@ -150,17 +150,17 @@ public partial class RMScript
 		int nCivIndex = UtilsCH_GetCivIndex( playerId );
 		FactorySubType FactoryUnitType = m_MILITARY_FACTORIES[nCivIndex][(int)subType].UnitProductionType;
 
-		List<string> TemporaryList = new List<string>();
+		List<string> CandidateList = new List<string>();
 		foreach ( UnitTechInfo unitInfo in m_MILITARY_UNITS[nCivIndex] )
 		{
 			if ( unitInfo.SubType == FactoryUnitType && unitInfo.MinAge >= nMinAge && unitInfo.MinAge <= nMaxAge )
 			{
-				TemporaryList.Add( m_CivPrefixArray[nCivIndex] + unitInfo.UnitType );
+				CandidateList.Add( m_CivPrefixArray[nCivIndex] + unitInfo.UnitType );
 			}
 		}
 
-		if ( TemporaryList.Count > 0 )
-			return TemporaryList[RandInt( 0, TemporaryList.Count - 1 )];
+		if ( CandidateList.Count > 0 )
+			return CandidateList[RandInt( 0, CandidateList.Count - 1 )];
 		if ( nMinAge == nMaxAge && nMinAge > 1 )
 			return Core_GetCivUnitBySubType( playerId, subType, nMinAge - 1, nMinAge - 1 );
 		if ( nMinAge != 1 || nMaxAge != 4 )
