@@ -24,10 +24,9 @@ public partial class RMScript : RandomMap
 			float nThisDelay = nDelay + (nGroupInterval * nCount);
 
 			// Determined Spawn Location.
-			int nMaxIndex = SpawnLocList.Count;
 			// RandInt takes inclusive bounds here, so the upper bound is Count - 1. An empty
 			// SpawnLocList gives RandInt(0, -1) and then an out-of-range index.
-			int nIndex = RandomMap.RandInt( 0, nMaxIndex - 1 );
+			int nIndex = RandomMap.RandInt( 0, SpawnLocList.Count - 1 );
 			string strSpawnLoc = SpawnLocList[nIndex];
 
 			// Add all the triggers.
@@ -75,8 +74,7 @@ public partial class RMScript : RandomMap
 			float nThisDelay = nDelay + (nGroupInterval * nCount);
 
 			// Determined Spawn Location.
-			int nMaxIndex = SpawnLocList.Count;
-			int nIndex = RandomMap.RandInt( 0, nMaxIndex - 1 );
+			int nIndex = RandomMap.RandInt( 0, SpawnLocList.Count - 1 );
 			string strSpawnLoc = SpawnLocList[nIndex];
 
 			// Add all the triggers.
@@ -250,8 +248,7 @@ public partial class RMScript : RandomMap
 						{
 							// The returned name is the civ prefix plus the unit type, so entries
 							// in m_MILITARY_UNITS hold unsuffixed type names.
-							string strLocalUnit = m_CivPrefixArray[nCivIndex] + unitInfo.UnitType;
-							CandidateList.Add( strLocalUnit );
+							CandidateList.Add( m_CivPrefixArray[nCivIndex] + unitInfo.UnitType );
 						}
 					}
 
@@ -293,8 +290,7 @@ public partial class RMScript : RandomMap
 			List<string> candidateList = new List<string>();
 			foreach(var info in randomList)
 			{
-				string unit = Core_GetCivUnitBySubTypeNoAdvisors(playerId, info.ThisFactory, info.MinAge, info.MaxAge);
-				candidateList.Add(unit);
+				candidateList.Add(Core_GetCivUnitBySubTypeNoAdvisors(playerId, info.ThisFactory, info.MinAge, info.MaxAge));
 			}
 			
 			// Every entry gets one slot, so a repeated factory in the caller's list raises its
@@ -309,10 +305,9 @@ public partial class RMScript : RandomMap
 				throw new Exception("Invalid factorySubTypes");
 				
 			List<string> candidateList = new List<string>();
-			foreach(var info in factorySubTypes)
+			foreach(var subType in factorySubTypes)
 			{
-				string unit = Core_GetCivUnitBySubTypeNoAdvisors(playerId, info, minAge, maxAge);
-				candidateList.Add(unit);
+				candidateList.Add(Core_GetCivUnitBySubTypeNoAdvisors(playerId, subType, minAge, maxAge));
 			}
 			
 			return candidateList[RandomMap.RandInt(0, candidateList.Count - 1)];
